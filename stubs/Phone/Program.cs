@@ -160,6 +160,7 @@ namespace Phone
             }
             else
             {
+                Console.WriteLine("page " + app.RootFrame.CurrentSource);
                 Lines(app.RootFrame.Content).ToList().ForEach(Console.WriteLine);
                 Progress(app.RootFrame.Content);
             }
