@@ -272,6 +272,12 @@ namespace QuanoTro
         {
         }
 
+        // pin the tile that was held to Start, or update it if it is pinned already
+        private void MenuItem_Pin_Click(object sender, RoutedEventArgs e)
+        {
+            AppTileHelper.CreateAndPinTile((TileItem)((FrameworkElement)sender).DataContext);
+        }
+
         void MenuItem_About_Click(object sender, RoutedEventArgs e)
         {
 

@@ -12,9 +12,9 @@ namespace QuanoTro.Util
     {
         /// <summary>
         /// Pinned tiles are matched by URI containing this prefix plus LinkID, e.g. ID 1 gives
-        /// "/XYZ.xaml?ObjectKey=1".
+        /// "/Pages/ShortcutPage.xaml?ObjectKey=1", the page that opens the settings for that key.
         /// </summary>
-        public static string _URI_PREFIX = "/XYZ.xaml?ObjectKey=";
+        public static string _URI_PREFIX = "/Pages/ShortcutPage.xaml?ObjectKey=";
 
         // return true if main tile exists
         public static bool MainTileExists()

@@ -8,6 +8,7 @@ using System.Windows.Media.Imaging;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Info;
 using Microsoft.Phone.Net.NetworkInformation;
+using Microsoft.Phone.Shell;
 
 // The phone's state is one for all tests, so they run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -29,6 +30,7 @@ namespace QuanoTro.Tests
             DeviceNetworkInformation.IsCellularDataRoamingEnabled = false;
             DeviceNetworkInformation.CellularMobileOperator = "Contoso Mobile";
             DeviceStatus.PowerSource = PowerSource.Battery;
+            ShellTile.ActiveTiles.Skip(1).ToList().ForEach(tile => tile.Delete());
         }
 
         protected PhoneApplicationPage Open(string address, bool dark = true)
