@@ -146,14 +146,13 @@ namespace Microsoft.Phone.Controls
     {
         public static ContextMenu GetContextMenu(DependencyObject element)
         {
-            element.Attached.TryGetValue("ContextMenu", out object menu);
-            return (ContextMenu)menu;
+            return (ContextMenu)element["ContextMenu"];
         }
 
         // the menu takes its DataContext from the element it is attached to
         public static void SetContextMenu(DependencyObject element, ContextMenu value)
         {
-            element.Attached["ContextMenu"] = value;
+            element["ContextMenu"] = value;
             value.Parent = element as FrameworkElement;
         }
     }
@@ -231,13 +230,12 @@ namespace Microsoft.Phone.Shell
     {
         public static ProgressIndicator GetProgressIndicator(DependencyObject element)
         {
-            element.Attached.TryGetValue("ProgressIndicator", out object indicator);
-            return (ProgressIndicator)indicator;
+            return (ProgressIndicator)element["ProgressIndicator"];
         }
 
         public static void SetProgressIndicator(DependencyObject element, ProgressIndicator value)
         {
-            element.Attached["ProgressIndicator"] = value;
+            element["ProgressIndicator"] = value;
         }
     }
 }

@@ -70,8 +70,14 @@ namespace System.Windows
 
     public class DependencyObject
     {
+        private readonly Dictionary<string, object> attached = new Dictionary<string, object>();
+
         // attached values by property name (SystemTray.ProgressIndicator, ContextMenuService.ContextMenu)
-        internal readonly Dictionary<string, object> Attached = new Dictionary<string, object>();
+        internal object this[string property]
+        {
+            get { return attached.GetValueOrDefault(property); }
+            set { attached[property] = value; }
+        }
 
         public Dispatcher Dispatcher
         {
