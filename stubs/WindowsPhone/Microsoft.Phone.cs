@@ -65,7 +65,7 @@ namespace Microsoft.Phone.Controls
         {
             string[] parts = source.OriginalString.Split('?');
             XElement xaml = XDocument.Load(Application.GetResourceStream(new Uri(parts[0], UriKind.Relative)).Stream).Root;
-            string type = xaml.Attribute(XName.Get("Class", "http://schemas.microsoft.com/winfx/2006/xaml")).Value;
+            string type = xaml.Attribute(XamlReader.X + "Class").Value;
             PhoneApplicationPage page = (PhoneApplicationPage)Activator.CreateInstance(Application.Current.GetType().Assembly.GetType(type, true));
             foreach (string[] pair in parts.Skip(1).SelectMany(query => query.Split('&')).Select(pair => pair.Split('=')))
             {

@@ -148,7 +148,7 @@ namespace System.Windows
     // property elements and attached properties; what the stand-in types lack (layout, style) is skipped.
     internal class XamlReader
     {
-        private static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+        internal static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
         private readonly object root;
 
         internal XamlReader(object root)
