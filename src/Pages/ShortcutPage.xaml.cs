@@ -15,7 +15,7 @@ namespace QuanoTro.Pages
         /// Counts launches on this page instance so returning to it does not open settings a second
         /// time.
         /// </summary>
-        int _LOAD_COUNTRT;
+        int _LOAD_COUNTER;
 
         // Constructor
         public ShortcutPage()
@@ -47,7 +47,7 @@ namespace QuanoTro.Pages
                 if (NavigationContext.QueryString.TryGetValue("ObjectKey", out tagKey))
                 {
                     // stop any silly loops
-                    if (_LOAD_COUNTRT > 0)
+                    if (_LOAD_COUNTER > 0)
                     {
                         while (this.NavigationService.BackStack.Any())
                         {
@@ -55,7 +55,7 @@ namespace QuanoTro.Pages
                         }
                     }
                     else {
-                        _LOAD_COUNTRT++;
+                        _LOAD_COUNTER++;
 
                         // int.Parse throws on a non-numeric key; the catch below turns that into a
                         // message box.
