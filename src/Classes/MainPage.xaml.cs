@@ -70,13 +70,13 @@ namespace QuanoTro
         /// </summary>
         private void DeviceStatus_PowerSourceChanged(object sender, EventArgs e)
         {
-            this.Dispatcher.BeginInvoke(() => DeviceDisconnectedFromPower());
+            this.Dispatcher.BeginInvoke(() => UpdatePowerSource());
         }
         /// <summary>
         /// Refreshes the power label and picks the external or battery image from the
         /// theme-specific image folder.
         /// </summary>
-        private void DeviceDisconnectedFromPower()
+        private void UpdatePowerSource()
         {
             lblPowerStatus.Text = "Power Source: " + DeviceStatus.PowerSource.ToString();
             if (DeviceStatus.PowerSource == PowerSource.External) { imgPowerSource.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(AppUtility.GetImageFolder() + "power_external.png", UriKind.Relative)); }
