@@ -94,7 +94,7 @@ namespace QuanoTro
             cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
 
             ApplicationTitle.Text = string.Format("Connectivity Tiles", "");
-            ApplicationTitleSub.Text = string.Format("Device: {0} {1} (on {2})", DeviceStatus.DeviceManufacturer.ToString(), DeviceStatus.DeviceName.ToString(), cellularService);
+            ApplicationTitleSub.Text = string.Format("Device: {0} {1} (on {2})", DeviceStatus.DeviceManufacturer, DeviceStatus.DeviceName, cellularService);
 
             // Runs on every navigation to the page, so tile text and pinned tiles are re-read each
             // time the app returns from a settings page.
@@ -150,7 +150,7 @@ namespace QuanoTro
                 default:
                     // Any LinkID outside the four known values shows a message box, once per such
                     // tile on each refresh.
-                    MessageBox.Show("UN-KNOWN Tile found :: " + theTile.LinkUri.ToString(), AppUtility.APP_MSG_TITLE, MessageBoxButton.OK);
+                    MessageBox.Show("UN-KNOWN Tile found :: " + theTile.LinkUri, AppUtility.APP_MSG_TITLE, MessageBoxButton.OK);
                     break;
             }
 

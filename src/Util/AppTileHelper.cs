@@ -51,7 +51,7 @@ namespace QuanoTro.Util
                 Title = theItem.Title,
                 Count = 0,
                 BackTitle = theItem.Title,
-                BackContent = theItem.Message.Trim().Length < 35 ? theItem.Message : theItem.Message.ToString().Substring(0,34) + "...",
+                BackContent = theItem.Message.Trim().Length < 35 ? theItem.Message : theItem.Message.Substring(0,34) + "...",
                 BackBackgroundImage = new Uri(@"/Images/TileImages/Tile_Blue_Back.png", UriKind.Relative),
             };
 
@@ -88,7 +88,7 @@ namespace QuanoTro.Util
                         Title = theItem.Title,
                         Count = 0,
                         BackTitle = theItem.Title,
-                        BackContent = theItem.Message.Trim().Length < 35 ? theItem.Message : theItem.Message.ToString().Substring(0, 34) + "...",
+                        BackContent = theItem.Message.Trim().Length < 35 ? theItem.Message : theItem.Message.Substring(0, 34) + "...",
                         BackBackgroundImage = new Uri(@"/Images/TileImages/Tile_Blue_Back.png", UriKind.Relative),
                     };
 
