@@ -89,9 +89,8 @@ namespace QuanoTro
         {
             base.OnNavigatedTo(e);
 
-            string cellularService = string.Empty;
             // CellularMobileOperator can be null (no SIM or no network), so "?" is shown instead.
-            cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
+            string cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
 
             ApplicationTitle.Text = string.Format("Connectivity Tiles", "");
             ApplicationTitleSub.Text = string.Format("Device: {0} {1} (on {2})", DeviceStatus.DeviceManufacturer, DeviceStatus.DeviceName, cellularService);
@@ -135,8 +134,7 @@ namespace QuanoTro
                     theTile.Title = "WiFi " + (DeviceNetworkInformation.IsWiFiEnabled ? "ON" : "OFF");
                     break;
                 case (int)AppTileValues.NETWORK:
-                    string cellularService = string.Empty;
-                    cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
+                    string cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
 
                     theTile.Message = string.Format("network: {0}\ndata roaming: {1}\nTap to change settings", cellularService, DeviceNetworkInformation.IsCellularDataRoamingEnabled ? "ON" : "OFF");
                     theTile.Title = cellularService;
@@ -189,8 +187,7 @@ namespace QuanoTro
                 itemx.ImageUri = imagefolder + "network.png";
                 itemx.LinkUri = AppTileValues.NETWORK.ToString();
                 itemx.LinkID = (int)AppTileValues.NETWORK;
-                string cellularService = string.Empty;
-                cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
+                string cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
 
                 itemx.Message = "network " + cellularService;
                 itemx.Title=cellularService;
@@ -294,8 +291,7 @@ namespace QuanoTro
             {
                 string appVersion = "2.1";
 
-                string aboutMessage = string.Empty;
-                aboutMessage = string.Format("Connectivity Tiles Application\nVersion {0}\n\nDeveloped by BRARITOR Games!\nwww.braritor.example", appVersion);
+                string aboutMessage = string.Format("Connectivity Tiles Application\nVersion {0}\n\nDeveloped by BRARITOR Games!\nwww.braritor.example", appVersion);
 
                 MessageBox.Show(aboutMessage, "About?", MessageBoxButton.OK);
             }

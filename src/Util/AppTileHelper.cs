@@ -120,8 +120,7 @@ namespace QuanoTro.Util
                         break;
 
                     case (int)AppTileValues.NETWORK :
-                        string cellularService = string.Empty;
-                        cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
+                        string cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
                         title=cellularService;
                         content = string.Format("network: {0}\ndata roaming: {1}\nTap to change settings", cellularService, DeviceNetworkInformation.IsCellularDataRoamingEnabled ? "ON" : "OFF");
                         break;
