@@ -92,7 +92,7 @@ namespace QuanoTro
             // CellularMobileOperator can be null (no SIM or no network), so "?" is shown instead.
             string cellularService = DeviceNetworkInformation.CellularMobileOperator != null ? DeviceNetworkInformation.CellularMobileOperator : "?";
 
-            ApplicationTitle.Text = string.Format("Connectivity Tiles", "");
+            ApplicationTitle.Text = AppUtility.APP_PAGE_TITLE;
             ApplicationTitleSub.Text = string.Format("Device: {0} {1} (on {2})", DeviceStatus.DeviceManufacturer, DeviceStatus.DeviceName, cellularService);
 
             // Runs on every navigation to the page, so tile text and pinned tiles are re-read each
