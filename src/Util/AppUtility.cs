@@ -42,19 +42,19 @@ namespace QuanoTro.Util
         public static bool PhoneThemeIsDark()
         {
              // Reads the system theme resource; Visible means the dark theme.
-             Visibility Vis = (Visibility)Application.Current.Resources["PhoneDarkThemeVisibility"];
-            var Ret = true;
-            if(Vis == Visibility.Visible)
+             Visibility themeVisibility = (Visibility)Application.Current.Resources["PhoneDarkThemeVisibility"];
+            var isDark = true;
+            if(themeVisibility == Visibility.Visible)
             {
                 // Dark.
-                Ret = true;
+                isDark = true;
             }
             else
             {
                 // Light.
-                Ret = false;
+                isDark = false;
             }
-            return Ret;
+            return isDark;
         }
 
         /// <summary>
